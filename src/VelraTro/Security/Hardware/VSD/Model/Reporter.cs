@@ -1,0 +1,33 @@
+using System;
+
+namespace VelraTro.Security.Hardware.VSD.Model
+{
+    public class Reporter : IEquatable<Reporter>
+    {
+        public string Name { get; set; }
+
+        public string IPAddress { get; set; }
+
+        public int Port { get; set; }
+
+        public long Tick { get; set; }
+
+        public bool Equals(Reporter other)
+        {
+            if (this == null && other == null)
+            {
+                return true;
+            }
+
+            // A null other reporter never counts as equal.
+            if (this is null && !(other is null) || !(this is null) && other is null)
+            {
+                return false;
+            }
+
+            // Names match after trimming, ignoring case ordinally, so " Cam1" equals "cam1";
+            // address, port and tick play no part.
+            return Name.Trim().Equals(other.Name.Trim(), StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}

@@ -14,16 +14,15 @@ namespace VSDCard
     {
         private readonly UdpClient _socket;
         private readonly byte[] _record;
+        private readonly string? _channel;
 
         public Card(int port, int width, int height, string ipAddress = "127.0.0.1", string? channel = null)
         {
             this._socket = new UdpClient(port);
             this._record = [.. IPAddress.Parse(ipAddress).GetAddressBytes(), .. BitConverter.GetBytes(width), .. BitConverter.GetBytes(height)];
-            this.Channel = channel;
+            this._channel = channel;
             _ = this.ListenAsync();
         }
-
-        public string? Channel { get; }
 
         public bool Power { get; private set; }
 
@@ -54,7 +53,7 @@ namespace VSDCard
                 var payload = reader.ReadBytes(packet.Buffer.Length);
 
                 // A packet for another WAN channel is not for this card.
-                if (channel.Length > 0 && channel != this.Channel)
+                if (channel.Length > 0 && channel != this._channel)
                 {
                     continue;
                 }

@@ -152,7 +152,10 @@ namespace VelraTro.LED.VSD
                     {
                         writer.Write(replies.Count);
                         writer.Write(BOARD_PARAM_SIZE);
-                        replies.Values.ToList().ForEach((reply) => writer.Write(reply, 4, BOARD_PARAM_SIZE));
+                        foreach (var reply in replies.Values)
+                        {
+                            writer.Write(reply, 4, BOARD_PARAM_SIZE);
+                        }
                     }
 
                     notify.result = SEARCH_DONE;

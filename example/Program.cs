@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using VelraTro.Security.Abstractions;
@@ -17,7 +16,6 @@ using var provider = new ServiceCollection()
 var service = provider.GetRequiredService<LEDServiceBase>();
 
 await service.StartAsync(6000, CancellationToken.None);
-await Task.Delay(500); // StartAsync returns before the send service is up.
 
 var devices = args.Length >= 2
     ? new[] { new LEDDevice { Host = args[0], Port = int.Parse(args[1]) } }

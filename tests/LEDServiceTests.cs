@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -31,7 +30,6 @@ namespace VelraTro.Security.Hardware.VSD.Tests
             this._card.Dispose();
         }
 
-        // StartAsync returns before the send service is up, so wait until its port is bound.
         private async Task<LEDServiceBase> StartedAsync()
         {
             int port;
@@ -42,7 +40,6 @@ namespace VelraTro.Security.Hardware.VSD.Tests
 
             var service = this._provider.GetRequiredService<LEDServiceBase>();
             await service.StartAsync(port, CancellationToken.None);
-            Assert.True(SpinWait.SpinUntil(() => IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Any((e) => e.Port == port), 5000));
             return service;
         }
 
@@ -153,8 +150,8 @@ namespace VelraTro.Security.Hardware.VSD.Tests
             await Assert.ThrowsAsync<ArgumentNullException>(() => service.PowerOnAsync(null!));
             await Assert.ThrowsAsync<Exception>(() => service.PowerOnAsync(new LEDDevice { Host = "127.0.0.1" }));
 
-            // A port in use is logged, not thrown; the service is then not started.
-            await service.StartAsync(6666, CancellationToken.None);
+            // A port in use fails the start; the service is then not started.
+            await Assert.ThrowsAsync<Exception>(() => service.StartAsync(6666, CancellationToken.None));
             Assert.False(await service.PowerOnAsync(this._device));
             Assert.False(this._card.Power);
         }

@@ -43,9 +43,8 @@ public class LEDService : LEDServiceBase
     {
         this._local_port = localPort;
 
-        // The service starts on a background task and this method returns at once, so a
-        // port-in-use failure surfaces only as a faulted task nobody awaits, not to the caller.
-        Task.Factory.StartNew(() =>
+        // The service starts on a background task; the returned task faults when the port is in use.
+        return Task.Factory.StartNew(() =>
         {
             // SDK Start Send Service
             if (this._sender.StartService(localPort) == 1)
@@ -59,8 +58,6 @@ public class LEDService : LEDServiceBase
             throw new Exception("发送服务启动失败，端口占用");
 
         }, cancellationToken, TaskCreationOptions.LongRunning, TaskScheduler.Default);
-
-        return Task.CompletedTask;
     }
 
     public override Task<IEnumerable<LEDDeviceItem>> QueryAsync(LEDDevice? device = null)

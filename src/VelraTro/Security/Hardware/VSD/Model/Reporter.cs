@@ -27,7 +27,9 @@ namespace VelraTro.Security.Hardware.VSD.Model
 
             // Names match after trimming, ignoring case ordinally, so " Cam1" equals "cam1";
             // address, port and tick play no part.
-            return Name.Trim().Equals(other.Name.Trim(), StringComparison.OrdinalIgnoreCase);
+            return string.Equals(Name?.Trim(), other.Name?.Trim(), StringComparison.OrdinalIgnoreCase);
         }
+
+        public override int GetHashCode() => StringComparer.OrdinalIgnoreCase.GetHashCode(Name?.Trim() ?? string.Empty);
     }
 }

@@ -324,15 +324,15 @@ public class LEDService : LEDServiceBase
         // A single chapter and leaf cover all items, so they take the longest play time and the
         // bounding box of every item's region. An empty list gives play time 0 and an empty
         // rectangle.
-        var i = this.Max(items.Select(item => item.Style.PlayTime).ToArray());
-        var j = this.Max(items.Select(item => item.Style.Region).ToArray());
+        var playTime = this.Max(items.Select(item => item.Style.PlayTime).ToArray());
+        var region = this.Max(items.Select(item => item.Style.Region).ToArray());
 
         // Wait mode and border are fixed at 1 and 0 here instead of coming from the item styles.
-        this._sender.DoAddChapter(handle, i, 1);
+        this._sender.DoAddChapter(handle, playTime, 1);
 
-        this._sender.DoAddRegion(handle, j.Left, j.Top, j.Width, j.Height, 0);
+        this._sender.DoAddRegion(handle, region.Left, region.Top, region.Width, region.Height, 0);
 
-        this._sender.DoAddLeaf(handle, i, 1);
+        this._sender.DoAddLeaf(handle, playTime, 1);
 
         // An item is added once per style type it matches; a style of none of the four types adds
         // nothing.
@@ -478,8 +478,7 @@ public class LEDService : LEDServiceBase
     }
 
     /// <summary>
-    /// Builds the bounding box of all rectangles: x0 and x3 track top and bottom, x1 and x2 track
-    /// left and right. For (0,0,10,10) and (5,5,10,10) it gives (0,0,15,15). An empty input gives
+    /// Builds the bounding box of all rectangles. For (0,0,10,10) and (5,5,10,10) it gives (0,0,15,15). An empty input gives
     /// Rectangle.Empty.
     /// </summary>
     private Rectangle Max(params Rectangle[] values)
@@ -488,21 +487,21 @@ public class LEDService : LEDServiceBase
 
         if (values is not null && values.Length > 0)
         {
-            var f = values.First();
-            var x0 = f.Top;
-            var x1 = f.Left;
-            var x2 = f.Left + f.Width;
-            var x3 = f.Top + f.Height;
+            var first = values.First();
+            var top = first.Top;
+            var left = first.Left;
+            var right = first.Left + first.Width;
+            var bottom = first.Top + first.Height;
 
             foreach (var v in values)
             {
-                x0 = Math.Min(x0, v.Top);
-                x1 = Math.Min(x1, v.Left);
-                x2 = Math.Max(x2, v.Left + v.Width);
-                x3 = Math.Max(x3, v.Top + v.Height);
+                top = Math.Min(top, v.Top);
+                left = Math.Min(left, v.Left);
+                right = Math.Max(right, v.Left + v.Width);
+                bottom = Math.Max(bottom, v.Top + v.Height);
             }
 
-            result = new Rectangle(x: x1, y: x0, width: x2 - x1, height: x3 - x0);
+            result = new Rectangle(x: left, y: top, width: right - left, height: bottom - top);
         }
 
         return result;
@@ -558,34 +557,31 @@ public class LEDService : LEDServiceBase
 
     private IEnumerable<LEDDeviceItem>? DecodeDetectedBoardParam(byte[] buffer, uint size)
     {
-        int w, h;
-        string ip;
-
         IList<LEDDeviceItem>? list = null;
         if (size >= 8)
         {
             // First 8 bytes are two little-endian 32-bit ints: card count, then bytes per card
             // record. Fewer than 8 bytes yields null, not an empty list.
-            var nums = buffer[0] + (buffer[1] << 8) + (buffer[2] << 16) + (buffer[3] << 24);
-            var sums = buffer[4] + (buffer[5] << 8) + (buffer[6] << 16) + (buffer[7] << 24);
+            var count = buffer[0] + (buffer[1] << 8) + (buffer[2] << 16) + (buffer[3] << 24);
+            var recordSize = buffer[4] + (buffer[5] << 8) + (buffer[6] << 16) + (buffer[7] << 24);
 
             // Payload is accepted only when it is exactly header plus count times record size;
             // e.g. 3 cards of 64 bytes must give size 200. Any other length, or more than 1024
             // cards, returns null.
-            if (nums <= 1024 && ((nums * sums) + 8) == size)
+            if (count <= 1024 && ((count * recordSize) + 8) == size)
             {
                 var offset = 8;
                 list = new List<LEDDeviceItem>();
-                for (var i = 0; i < nums; i++)
+                for (var i = 0; i < count; i++)
                 {
-                    w = this._sender.DecodeBoardParamWidth(buffer, offset);
-                    h = this._sender.DecodeBoardParamHeight(buffer, offset);
-                    ip = this._sender.DecodeBoardParamIP(buffer, offset);
+                    var width = this._sender.DecodeBoardParamWidth(buffer, offset);
+                    var height = this._sender.DecodeBoardParamHeight(buffer, offset);
+                    var ipaddress = this._sender.DecodeBoardParamIP(buffer, offset);
 
-                    list.Add(new LEDDeviceItem { IPAddress = ip, Width = w, Height = h });
-                    // Records are back to back, so card i starts at 8 + i * sums; with 64-byte
+                    list.Add(new LEDDeviceItem { IPAddress = ipaddress, Width = width, Height = height });
+                    // Records are back to back, so card i starts at 8 + i * recordSize; with 64-byte
                     // records the third card is read at offset 136.
-                    offset += sums;
+                    offset += recordSize;
                 }
             }
         }

@@ -66,7 +66,7 @@ public class LEDService : LEDServiceBase
         if (device is null || string.IsNullOrWhiteSpace(device.Host))
         {
             var local_ip = VelraTro.Common.ClientHelper.GetLocalIP();
-            var local_host = $"{local_ip.Substring(0, local_ip.LastIndexOf('.') + 1)}{255}";
+            var local_host = $"{local_ip.Substring(0, local_ip.LastIndexOf('.') + 1)}255";
             param = this.GetSenderParam(new LEDDevice { Host = local_host, Port = 6666 });
 
             // Broadcast queries use notify mode 3 with a 500 ms timeout and 5 repeats so slower
@@ -83,7 +83,7 @@ public class LEDService : LEDServiceBase
         }
 
         var result = this._sender.GetBoardParam(ref param);
-        return Task.FromResult(this.Query(result)); ;
+        return Task.FromResult(this.Query(result));
     }
 
     public override Task<bool> PowerOnAsync(LEDDevice device)
@@ -421,9 +421,9 @@ public class LEDService : LEDServiceBase
                 var style = item.Style as LEDCounterStyle;
                 // If the content is not a DateTime, the counter gets an all-default SystemTime.
                 var to = new SystemTime();
-                if (item.Content is not null && item.Content is DateTime)
+                if (item.Content is DateTime dateTime)
                 {
-                    this._sender.EncodeTime(ref to, (DateTime)item.Content);
+                    this._sender.EncodeTime(ref to, dateTime);
                 }
 
                 this._sender.DoAddCounter(handle,
@@ -611,7 +611,7 @@ public class LEDService : LEDServiceBase
                         var item = this.DecodeBoardParam(buffer);
                         result = new List<LEDDeviceItem> { item };
 
-                        this._logger.LogDebug($"读取参数完成，参数数据长度{notify_param.size} " + item);
+                        this._logger.LogDebug($"读取参数完成，参数数据长度{notify_param.size} {item}");
                         break;
                 }
                 break;
@@ -621,7 +621,7 @@ public class LEDService : LEDServiceBase
                 if (notify_param.command == CDEV.CMD_READ_BOARD_PARAM)
                 {
                     result = this.DecodeDetectedBoardParam(buffer, notify_param.size);
-                    this._logger.LogDebug($"查找控制卡完成");
+                    this._logger.LogDebug("查找控制卡完成");
                 }
                 break;
         }
@@ -650,11 +650,11 @@ public class LEDService : LEDServiceBase
                     case 9: // 控制电源开关
                         if (notify_param.status > 0)
                         {
-                            this._logger.LogDebug($"电源开启");
+                            this._logger.LogDebug("电源开启");
                         }
                         else
                         {
-                            this._logger.LogDebug($"电源关闭");
+                            this._logger.LogDebug("电源关闭");
                         }
                         break;
                     case 11: // 设置系统当前亮度
@@ -667,13 +667,13 @@ public class LEDService : LEDServiceBase
                         this._board_param_size = (int)notify_param.size;
                         break;
                     case 8999:
-                        this._logger.LogDebug($"读取控制卡截屏画面完成");
+                        this._logger.LogDebug("读取控制卡截屏画面完成");
                         break;
                     case 8925:
-                        this._logger.LogDebug($"读取控制卡节目完成");
+                        this._logger.LogDebug("读取控制卡节目完成");
                         break;
                     default:
-                        this._logger.LogDebug($"命令执行成功");
+                        this._logger.LogDebug("命令执行成功");
                         break;
                 }
 
@@ -682,25 +682,25 @@ public class LEDService : LEDServiceBase
             case 10: // 网络通讯方式下，循环查控制卡结束时返回此值
                 if (notify_param.command == CDEV.CMD_READ_BOARD_PARAM) //CMD_READ_BOARD_PARAM==7
                 {
-                    this._logger.LogDebug($"查找控制卡完成");
+                    this._logger.LogDebug("查找控制卡完成");
                 }
 
                 result = true;
                 break;
             case CDEV.SENDER_DEVICE_OPEN_FAIL: // 1;打开通讯设备失败(串口不存在、或者串口已被占用、或者网络端口被占用)
-                this._logger.LogDebug($"打开通讯设备失败(串口不存在、或者串口已被占用、或者网络端口被占用)");
+                this._logger.LogDebug("打开通讯设备失败(串口不存在、或者串口已被占用、或者网络端口被占用)");
                 break;
             case CDEV.SENDER_DEVICE_BUSY: // 2;设备忙，正在通讯中
-                this._logger.LogDebug($"设备忙，正在通讯中...");
+                this._logger.LogDebug("设备忙，正在通讯中...");
                 break;
             case CDEV.SENDER_DEVICE_TIMEOUT: // 3;命令执行超时
-                this._logger.LogDebug($"命令执行超时");
+                this._logger.LogDebug("命令执行超时");
                 break;
             case CDEV.SENDER_DATA_ERROR: // 8;传入的参数数据有错
-                this._logger.LogDebug($"传入参数数据错误");
+                this._logger.LogDebug("传入参数数据错误");
                 break;
             case CDEV.SENDER_NOT_SUPPORT: // 9;此命令只支持UDP网络通讯方式
-                this._logger.LogDebug($"此命令只支持UDP网络通讯方式");
+                this._logger.LogDebug("此命令只支持UDP网络通讯方式");
                 break;
         }
 

@@ -14,13 +14,8 @@ namespace VelraTro.Security.Hardware.VSD.Model
 
         public bool Equals(Reporter other)
         {
-            if (this == null && other == null)
-            {
-                return true;
-            }
-
             // A null other reporter never counts as equal.
-            if (this is null && !(other is null) || !(this is null) && other is null)
+            if (other is null)
             {
                 return false;
             }

@@ -478,8 +478,8 @@ public class LEDService : LEDServiceBase
     }
 
     /// <summary>
-    /// Builds the bounding box of all rectangles. For (0,0,10,10) and (5,5,10,10) it gives (0,0,15,15). An empty input gives
-    /// Rectangle.Empty.
+    /// Builds the bounding box of all rectangles. For (0,0,10,10) and (5,5,10,10) it gives
+    /// (0,0,15,15). An empty input gives Rectangle.Empty.
     /// </summary>
     private Rectangle Max(params Rectangle[] values)
     {
